@@ -100,12 +100,12 @@ namespace AppServer
         }
 
         /// <summary>
-        /// Answers with the provider and the request's items.
+        /// Answers with the provider and each of the request's items in brackets.
         /// </summary>
         public object AS_DataRequest(string ProviderName, object[] Data)
         {
             Check();
-            return ProviderName + ":" + string.Join(",", Data);
+            return ProviderName + string.Concat(Data.Select(item => "[" + item + "]"));
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace AppServer
         }
 
         /// <summary>
-        /// Gives the input back and returns its length.
+        /// Gives the input back in reverse order and returns its length.
         /// </summary>
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
