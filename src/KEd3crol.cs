@@ -59,12 +59,14 @@ namespace KEd3crolBD
 
         /// <summary>
         /// Stores the endpoint arguments so InicializaServer can reconnect later. Each call
-        /// replaces the channel without closing the previous one.
+        /// aborts the previous channel before replacing it.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
              com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKEd3crolWCF>(valueA, valueB).Channel;
         }
 
@@ -109,14 +111,9 @@ namespace KEd3crolBD
                 }
                 catch (TimeoutException ex)
                 {
-                    // Unlike the read-only calls, a timeout here also reconnects and retries.
-                    InicializaServer();
-                    object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                    if (result == null)
-                    {
-                        return DBNull.Value;
-                    }
-                    return result;
+                    // The server may have applied the delta before the timeout, so it is not sent
+                    // again: the timeout is reported with the session-expired message.
+                    throw new COMException(ex.GetType().FullName + Message);
                 }
                 catch (Exception exe)
                 {
@@ -610,8 +607,8 @@ namespace KEd3crolBD
 			}
 			catch (CommunicationException ex)
 			{
-                // EjecutarSQL retries after both communication and timeout errors, as
-                // AS_ApplyUpdates does, after logging in again through InicializaServer.
+                // EjecutarSQL retries after a communication error, as AS_ApplyUpdates does, after
+                // logging in again through InicializaServer.
                 InicializaServer();
                 Object[] InObj = (Object[])pDataIN;
                 Object[] ObjOUT;
@@ -621,12 +618,8 @@ namespace KEd3crolBD
 			}
 			catch (TimeoutException ex)
 			{
-                InicializaServer();
-                Object[] InObj = (Object[])pDataIN;
-                Object[] ObjOUT;
-                int result = com.EjecutarSQL(InObj, out ObjOUT, out pStError);
-                pDataOUT = ObjOUT;
-                return result;
+                // The server may have run the SQL before the timeout, so it is not sent again.
+                throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
 			catch (Exception exe)
 			{

@@ -153,20 +153,23 @@ namespace KEd3crolBD.Tests
         }
 
         [Fact]
-        public void LostSession_DataCallsLogInAgainAndRetry()
+        public void LostSession_ReadsLogInAgainAndRetry_UpdatesAreNotSentTwice()
         {
             Login();
-            PerderSesion();
             int errores, registros;
             object owner = "", parametros = DBNull.Value;
-            Assert.Same(DBNull.Value, cliente.AS_ApplyUpdates("dspTurnos", new byte[] { 4 }, 0, out errores, ref owner));
+            cliente.AS_ApplyUpdates("dspTurnos", new byte[] { 4 }, 0, out errores, ref owner);
             PerderSesion();
+            Assert.Equal(new byte[] { 4 }, cliente.AS_GetRecords("dspTurnos", -1, out registros, 0, "", ref parametros, ref owner));
+            PerderSesion();
+            Assert.Equal(typeof(TimeoutException).FullName + Expirada, Assert.Throws<COMException>(() => cliente.AS_ApplyUpdates("dspTurnos", new byte[] { 5 }, 0, out errores, ref owner)).Message);
+            Conectar();
+            Login();
             Assert.Equal(new byte[] { 4 }, cliente.AS_GetRecords("dspTurnos", -1, out registros, 0, "", ref parametros, ref owner));
             PerderSesion();
             object salida;
             string error;
-            Assert.Equal(1, cliente.EjecutarSQL(new object[] { "x" }, out salida, out error));
-            Assert.Equal(new object[] { "X" }, (object[])salida);
+            Assert.Equal(typeof(TimeoutException).FullName + "  " + Expirada, Assert.Throws<COMException>(() => cliente.EjecutarSQL(new object[] { "x" }, out salida, out error)).Message);
         }
 
         [Fact]
