@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using System.Net.Mail;
 using System.Runtime.InteropServices;
 using KactusDiscovery;
 
@@ -536,8 +535,7 @@ namespace KEd3crolBD
             try
             {
                 object[] InObj = (object[])pDataIN;
-                int result = com.GenerarRMT(InObj);
-                return result;
+                return com.GenerarRMT(InObj);
             }
             catch (FaultException ex)
             {
