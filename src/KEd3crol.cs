@@ -398,24 +398,24 @@ namespace KEd3crolBD
         /// </summary>
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            Object[] pDataINN;
+            Object[] ObjIN;
 
             // DBNull becomes { "" } so the service always receives an array. Any other non-array
             // value fails the cast before the try block.
             if (pDataIN is System.DBNull)
             {
-                pDataINN = new object[] { "" };
+                ObjIN = new object[] { "" };
             }
 
             else
             {
-                pDataINN = (Object[])pDataIN;
+                ObjIN = (Object[])pDataIN;
             }
 
             try
             {
                 Object[] ObjOUT;
-                int result = com.Generic(pDataINN, out ObjOUT);
+                int result = com.Generic(ObjIN, out ObjOUT);
                 pDataOUT = ObjOUT;
                 return result;
             }
